@@ -1,13 +1,10 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
 using System.IO;
 using System.IO.IsolatedStorage;
 using System.Net.NetworkInformation;
-using Microsoft.Phone.Net.NetworkInformation;
 namespace PhoneApp12
 {
     public partial class Page3 : PhoneApplicationPage

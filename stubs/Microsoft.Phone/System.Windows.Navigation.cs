@@ -40,7 +40,7 @@ namespace System.Windows.Navigation
             Stream xaml = app.GetManifestResourceStream(path.TrimStart('/'));
             if (xaml == null)
             {
-                frame.OnNavigationFailed(new NavigationFailedEventArgs(source, new FileNotFoundException("No page at " + path)));
+                frame.OnNavigationFailed(new NavigationFailedEventArgs());
                 return false;
             }
             string pageClass;
@@ -51,7 +51,7 @@ namespace System.Windows.Navigation
             page.NavigationContext = new NavigationContext(query);
             if (current != null)
                 backStack.Push(current);
-            current = new JournalEntry(source, page);
+            current = new JournalEntry(page);
             Show();
             return true;
         }
@@ -65,7 +65,7 @@ namespace System.Windows.Navigation
         private void Show()
         {
             frame.Content = current.Page;
-            frame.OnNavigated(new NavigationEventArgs(current.Page, current.Source));
+            frame.OnNavigated(new NavigationEventArgs());
             current.Page.OnLoaded();
             foreach (FrameworkElement element in current.Page.Elements)
                 element.OnLoaded();
@@ -90,42 +90,16 @@ namespace System.Windows.Navigation
 
     public class JournalEntry
     {
-        internal JournalEntry(Uri source, Page page)
-        {
-            Source = source;
-            Page = page;
-        }
-
-        public Uri Source { get; private set; }
+        internal JournalEntry(Page page) { Page = page; }
 
         internal Page Page { get; private set; }
     }
 
     public class NavigationEventArgs : EventArgs
     {
-        internal NavigationEventArgs(object content, Uri uri)
-        {
-            Content = content;
-            Uri = uri;
-        }
-
-        public object Content { get; private set; }
-
-        public Uri Uri { get; private set; }
     }
 
     public class NavigationFailedEventArgs : EventArgs
     {
-        internal NavigationFailedEventArgs(Uri uri, Exception exception)
-        {
-            Uri = uri;
-            Exception = exception;
-        }
-
-        public Uri Uri { get; private set; }
-
-        public Exception Exception { get; private set; }
-
-        public bool Handled { get; set; }
     }
 }

@@ -24,9 +24,9 @@ namespace System.Windows
         }
 
         // Returns whether a handler marked the exception handled.
-        internal bool OnUnhandledException(Exception exception)
+        internal bool OnUnhandledException()
         {
-            var args = new ApplicationUnhandledExceptionEventArgs(exception);
+            var args = new ApplicationUnhandledExceptionEventArgs();
             UnhandledException?.Invoke(this, args);
             return args.Handled;
         }
@@ -44,10 +44,6 @@ namespace System.Windows
 
     public class ApplicationUnhandledExceptionEventArgs : EventArgs
     {
-        public ApplicationUnhandledExceptionEventArgs(Exception exception) { ExceptionObject = exception; }
-
-        public Exception ExceptionObject { get; private set; }
-
         public bool Handled { get; set; }
     }
 

@@ -119,7 +119,7 @@ namespace Phone
             }
             catch (Exception exception)
             {
-                if (!Application.Current.OnUnhandledException(exception))
+                if (!Application.Current.OnUnhandledException())
                 {
                     Closed = true;
                     Console.WriteLine("The app has closed: " + exception.Message);

@@ -39,11 +39,12 @@ namespace PhoneApp12
         private void button1_Click(object sender, RoutedEventArgs e)
         {
             //check for invalid date
-            if((listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 30) || (listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 29) || (listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 28 && listBox3.SelectedIndex % 4 != 0))
+            if((listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 30) || (listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 29) || (listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 28 && listBox3.SelectedIndex % 4 != 0) || (listBox2.SelectedIndex == 30 && (listBox1.SelectedIndex == 3 || listBox1.SelectedIndex == 5 || listBox1.SelectedIndex == 8 || listBox1.SelectedIndex == 10)))
             {
                 // Indices are zero-based. Month index 1 is "02", and day indices 30, 29 and 28 are
                 // "31", "30" and "29". Year indices 0, 4 and 8 ("12", "16", "20") are the only
-                // ones that allow February 29.
+                // ones that allow February 29. Day index 30 is also invalid for months 3, 5, 8
+                // and 10 ("04", "06", "09", "11").
                 MessageBox.Show("The Date You Have Entered Is Invalid!");
             }
             else
@@ -91,7 +92,7 @@ namespace PhoneApp12
                             String URL1 = ("/Page2.xaml?");
                             URL1 += "item4=" + smallDateS + "&";
                             URL1 += "item=" + textFile + "&";
-                            URL1 += "contents=" + s + "&";
+                            URL1 += "contents=" + Uri.EscapeDataString(s) + "&";
                             URL1 += "item5=" + bigDateS + "&";
 
 
@@ -131,9 +132,9 @@ namespace PhoneApp12
         private void button2_Click(object sender, RoutedEventArgs e)
         {
             //check for invalid date
-            if ((listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 30) || (listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 29) || (listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 28 && listBox3.SelectedIndex % 4 != 0))
+            if ((listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 30) || (listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 29) || (listBox1.SelectedIndex == 1) && (listBox2.SelectedIndex == 28 && listBox3.SelectedIndex % 4 != 0) || (listBox2.SelectedIndex == 30 && (listBox1.SelectedIndex == 3 || listBox1.SelectedIndex == 5 || listBox1.SelectedIndex == 8 || listBox1.SelectedIndex == 10)))
             {
-                // Uses the same February and leap-year test as the View button.
+                // Uses the same invalid-date test as the View button.
                 MessageBox.Show("The Date You Have Entered Is Invalid!");
             }
             else
@@ -174,11 +175,11 @@ namespace PhoneApp12
                             
                             String URL1 = ("/Page1.xaml?");
                             URL1 += "item=" + textFile + "&";
-                            URL1 += "contents=" + s + "&";
+                            URL1 += "contents=" + Uri.EscapeDataString(s) + "&";
                             URL1 += "item4=" + smallDateS + "&";
                             URL1 += "item5=" + bigDateS + "&";
 
-                            URL1 += "datecontent=" + date1 + "&";
+                            URL1 += "datecontent=" + Uri.EscapeDataString(date1) + "&";
 
                             // Page1 gets everything Page2 needs for Edit, and the file name for
                             // Delete.

@@ -53,7 +53,7 @@ namespace PhoneApp12
             URL += "item5=" + item5 + "&";
             // Unlike MainPage View, "contents" comes last here; the order does not matter to
             // QueryString lookup.
-            URL += "contents=" + contents + "&";
+            URL += "contents=" + Uri.EscapeDataString(contents) + "&";
 
             NavigationService.Navigate(new Uri(URL, UriKind.Relative));
 

@@ -169,8 +169,8 @@ namespace PhoneApp12
                         navigationItem += "item=" + itemArg1 + "&";
                         navigationItem += "item4=" + itemArg4 + "&";
                         navigationItem += "item5=" + itemArg5 + "&";
-                        navigationItem += "contents=" + content + "&";
-                        navigationItem += "datecontent=" + dateOutput + "&";
+                        navigationItem += "contents=" + Uri.EscapeDataString(content) + "&";
+                        navigationItem += "datecontent=" + Uri.EscapeDataString(dateOutput) + "&";
                         NavigationService.Navigate(new Uri(navigationItem, UriKind.Relative));
                     }
                 }
@@ -202,8 +202,8 @@ namespace PhoneApp12
                             navigationItem += "item=" + itemArg1 + "&";
                             navigationItem += "item4=" + itemArg4 + "&";
                             navigationItem += "item5=" + itemArg5 + "&";
-                            navigationItem += "contents=" + content + "&";
-                            navigationItem += "datecontent=" + dateOutput + "&";
+                            navigationItem += "contents=" + Uri.EscapeDataString(content) + "&";
+                            navigationItem += "datecontent=" + Uri.EscapeDataString(dateOutput) + "&";
                             NavigationService.Navigate(new Uri(navigationItem, UriKind.Relative));
                         }
                     }

@@ -29,8 +29,8 @@ namespace PhoneApp12
         {
             // Every file in the store is listed, minus its 4-character ".txt" ending.
             String[] filenames;
-            IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
-            filenames = store.GetFileNames();
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+                filenames = store.GetFileNames();
 
             foreach (String file in filenames)
             {
@@ -58,7 +58,7 @@ namespace PhoneApp12
                 // The list holds names without the extension, so ".txt" is added back to open the
                 // file.
                 String File = forprint + ".txt";
-                IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+                using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
                 // opening the file
                 using (IsolatedStorageFileStream stream = store.OpenFile(File, FileMode.Open, FileAccess.Read))
                 using (StreamReader reader = new StreamReader(stream))
@@ -84,10 +84,10 @@ namespace PhoneApp12
                     // Builds the same query keys as MainPage Update, so Page1 can handle either
                     // source.
                     String URL = ("/Page1.xaml?");
-                    URL += "contents=" + s + "&";
+                    URL += "contents=" + Uri.EscapeDataString(s) + "&";
                     URL += "item4=" + item5 + "&";
                     URL += "item=" + File + "&";
-                    URL += "datecontent=" + date1 + "&";
+                    URL += "datecontent=" + Uri.EscapeDataString(date1) + "&";
                     URL += "item5=" + bigDateS + "&";
 
 

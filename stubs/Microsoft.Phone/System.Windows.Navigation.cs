@@ -74,14 +74,14 @@ namespace System.Windows.Navigation
 
     public class NavigationContext
     {
-        // Pairs split on '&', each at its first '='; the values are taken as they are.
+        // Pairs split on '&', each at its first '='; the values are unescaped, as the phone does.
         internal NavigationContext(string query)
         {
             foreach (string pair in query.Split('&'))
             {
                 int equals = pair.IndexOf('=');
                 if (equals > 0)
-                    QueryString[pair.Substring(0, equals)] = pair.Substring(equals + 1);
+                    QueryString[pair.Substring(0, equals)] = Uri.UnescapeDataString(pair.Substring(equals + 1));
             }
         }
 

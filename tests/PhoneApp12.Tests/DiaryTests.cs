@@ -92,19 +92,19 @@ namespace PhoneApp12.Tests
             Pick(phone, "02", "14", "15");
             phone.Do("tap button1");
             Assert.Contains("textBlock1: 02/14/15\ntextBox1: \n", phone.Screen());
-            Do(phone, "type textBox1 Dear diary", "tap button1");
-            Assert.Equal("Dear diary", Read("02_14_15.txt"));
+            Do(phone, "type textBox1 Tea & cake", "tap button1");
+            Assert.Equal("Tea & cake", Read("02_14_15.txt"));
 
             Do(phone, "tap button3");
             Pick(phone, "02", "14", "15");
             phone.Do("tap button1");
-            Assert.Contains("textBox1: Dear diary\n", phone.Screen());
+            Assert.Contains("textBox1: Tea & cake\n", phone.Screen());
         }
 
         [Fact]
         public void UpdateShowsTheEntryOrOffersToCreateOne()
         {
-            Write("02_14_15.txt", "Dear diary");
+            Write("02_14_15.txt", "Tea & cake");
             var phone = LogIn();
             Answer("cancel\nok\n");
             Pick(phone, "02", "29", "16");
@@ -119,7 +119,7 @@ namespace PhoneApp12.Tests
             Pick(phone, "02", "14", "15");
             phone.Do("tap button2");
             Assert.StartsWith("== Page1 ==", phone.Screen());
-            Assert.Contains("textBlock1: 02/14/15\r\n\nDear diary\n", phone.Screen());
+            Assert.Contains("textBlock1: 02/14/15\r\n\nTea & cake\n", phone.Screen());
         }
 
         [Fact]
@@ -130,7 +130,7 @@ namespace PhoneApp12.Tests
             Assert.Contains("No Entries Made", console.ToString());
 
             Write("02_14_15.txt", "Dear diary");
-            Write("03_01_16.txt", "Spring");
+            Write("03_01_16.txt", "Spring & rain");
             phone.Do("tap button3");
             string screen = phone.Screen();
             Assert.Contains("02_14_15", screen);
@@ -140,18 +140,18 @@ namespace PhoneApp12.Tests
             phone.Do("tap button1");
             Assert.Contains("No File Selected!", console.ToString());
             Do(phone, "select listBox1 03_01_16", "tap button1");
-            Assert.Contains("textBlock1: 03/01/16\r\n\nSpring\n", phone.Screen());
+            Assert.Contains("textBlock1: 03/01/16\r\n\nSpring & rain\n", phone.Screen());
         }
 
         [Fact]
         public void EntryViewEditsDeletesAndGoesBack()
         {
-            Write("02_14_15.txt", "Dear diary");
+            Write("02_14_15.txt", "Tea & cake");
             var phone = LogIn();
             Pick(phone, "02", "14", "15");
             Do(phone, "tap button2", "tap button1");
             Assert.StartsWith("== Page2 ==", phone.Screen());
-            Assert.Contains("textBlock1: 02/14/15\ntextBox1: Dear diary\n", phone.Screen());
+            Assert.Contains("textBlock1: 02/14/15\ntextBox1: Tea & cake\n", phone.Screen());
             Do(phone, "back", "tap button3");
             Assert.StartsWith("== MainPage ==", phone.Screen());
 
@@ -175,13 +175,13 @@ namespace PhoneApp12.Tests
             Assert.Contains("textBox1: \n", phone.Screen());
 
             Answer("ok\nok\n");
-            Do(phone, "type textBox1 Dear diary", "tap button5");
+            Do(phone, "type textBox1 Tea & cake", "tap button5");
             Assert.Contains("[Not Saved] You have made changes", console.ToString());
-            Assert.Contains("textBlock1: 02/14/15\r\n\nDear diary\n", phone.Screen());
+            Assert.Contains("textBlock1: 02/14/15\r\n\nTea & cake\n", phone.Screen());
 
-            Do(phone, "tap button1", "type textBox1 Bye", "tap button5");
-            Assert.Equal("Bye", Read("02_14_15.txt"));
-            Assert.Contains("textBlock1: 02/14/15\r\n\nBye\n", phone.Screen());
+            Do(phone, "tap button1", "type textBox1 Bye & bye", "tap button5");
+            Assert.Equal("Bye & bye", Read("02_14_15.txt"));
+            Assert.Contains("textBlock1: 02/14/15\r\n\nBye & bye\n", phone.Screen());
         }
 
         [Fact]

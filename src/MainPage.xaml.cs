@@ -171,7 +171,7 @@ namespace PhoneApp12
                             // joined into "datecontent".
                             String s = reader.ReadToEnd();
                             // going to be passed into the page 1
-                            String date1 = bigDateS + s;
+                            String datecontent = bigDateS + s;
                             
                             String URL1 = ("/Page1.xaml?");
                             URL1 += "item=" + textFile + "&";
@@ -179,7 +179,7 @@ namespace PhoneApp12
                             URL1 += "item4=" + smallDateS + "&";
                             URL1 += "item5=" + bigDateS + "&";
 
-                            URL1 += "datecontent=" + Uri.EscapeDataString(date1) + "&";
+                            URL1 += "datecontent=" + Uri.EscapeDataString(datecontent) + "&";
 
                             // Page1 gets everything Page2 needs for Edit, and the file name for
                             // Delete.
@@ -190,9 +190,9 @@ namespace PhoneApp12
                     else
                     {
                         // Update offers to create a missing entry instead of failing.
-                        MessageBoxResult mr2 = MessageBox.Show("There is no entry for the selected date. Do you want to create one?", "File Doesn't Exist", MessageBoxButton.OKCancel);
+                        MessageBoxResult mr = MessageBox.Show("There is no entry for the selected date. Do you want to create one?", "File Doesn't Exist", MessageBoxButton.OKCancel);
 
-                        if (mr2 == MessageBoxResult.OK)
+                        if (mr == MessageBoxResult.OK)
                         {
                             // going to be passed into the page 2
                             String URL2 = ("/Page2.xaml?");

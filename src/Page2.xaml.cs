@@ -49,10 +49,10 @@ namespace PhoneApp12
             String itemArg4;
                           if (NavigationContext.QueryString.TryGetValue("item4", out itemArg4))
                           { textBlock1.Text = itemArg4; }
-            String itemArg5;
-            if (NavigationContext.QueryString.TryGetValue("contents", out itemArg5))
+            String contents;
+            if (NavigationContext.QueryString.TryGetValue("contents", out contents))
             { 
-                textBox1.Text = itemArg5;
+                textBox1.Text = contents;
                     }
         }
 
@@ -116,11 +116,11 @@ namespace PhoneApp12
             MessageBoxResult res = MessageBox.Show("Do you really want to discard this entry?", "Discard Entry", MessageBoxButton.OKCancel);
             if (res == MessageBoxResult.OK)
             {
-                IsolatedStorageFile ptorage = IsolatedStorageFile.GetUserStoreForApplication();
-                String itemArg1;
-                NavigationContext.QueryString.TryGetValue("item", out itemArg1);
-                String fileName1 = (itemArg1);
-                ptorage.DeleteFile(fileName1);
+                IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
+                String itemArg;
+                NavigationContext.QueryString.TryGetValue("item", out itemArg);
+                String fileName = (itemArg);
+                storage.DeleteFile(fileName);
                 NavigationService.Navigate(new Uri("/MainPage.xaml?", UriKind.Relative));
             }
         }

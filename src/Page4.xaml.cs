@@ -54,40 +54,40 @@ namespace PhoneApp12
             try
             {
                 // grabing filename from listbox 
-                String forprint = listBox1.SelectedItem.ToString();
+                String entryName = listBox1.SelectedItem.ToString();
                 // The list holds names without the extension, so ".txt" is added back to open the
                 // file.
-                String File = forprint + ".txt";
+                String textFile = entryName + ".txt";
                 using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
                 // opening the file
-                using (IsolatedStorageFileStream stream = store.OpenFile(File, FileMode.Open, FileAccess.Read))
+                using (IsolatedStorageFileStream stream = store.OpenFile(textFile, FileMode.Open, FileAccess.Read))
                 using (StreamReader reader = new StreamReader(stream))
                 {
                     String s = reader.ReadToEnd();
 
                     // going to be passed into the page 1
-                    String item5 = forprint;
-                    foreach (char c in item5)
+                    String smallDateS = entryName;
+                    foreach (char c in smallDateS)
                     {
                         // Turns "02_14_15" into "02/14/15", matching MainPage's short date.
-                        item5 = item5.Replace('_', '/');
+                        smallDateS = smallDateS.Replace('_', '/');
                     }
 
 
                     // create the date, in format of "MM/DD/YY \r\n\n"
-                    String bigDateS = (item5 + "\r\n\n");
+                    String bigDateS = (smallDateS + "\r\n\n");
 
 
                     // going to be passed into the page 1
-                    String date1 = item5 + "\r\n\n" + s;
+                    String datecontent = smallDateS + "\r\n\n" + s;
 
                     // Builds the same query keys as MainPage Update, so Page1 can handle either
                     // source.
                     String URL = ("/Page1.xaml?");
                     URL += "contents=" + Uri.EscapeDataString(s) + "&";
-                    URL += "item4=" + item5 + "&";
-                    URL += "item=" + File + "&";
-                    URL += "datecontent=" + Uri.EscapeDataString(date1) + "&";
+                    URL += "item4=" + smallDateS + "&";
+                    URL += "item=" + textFile + "&";
+                    URL += "datecontent=" + Uri.EscapeDataString(datecontent) + "&";
                     URL += "item5=" + bigDateS + "&";
 
 

@@ -116,7 +116,7 @@ namespace PhoneApp12
                     }
 
                 }
-                catch (System.NullReferenceException e1)
+                catch (System.NullReferenceException)
                 {
                     // Reached when any of the three lists has no selection.
                     MessageBox.Show("Please enter the date!");
@@ -206,7 +206,7 @@ namespace PhoneApp12
                     }
                     
                 }
-                catch (System.NullReferenceException e1)
+                catch (System.NullReferenceException)
                 {
                     // Reached when month, day or year is unselected.
                     MessageBox.Show("Please enter the date!");

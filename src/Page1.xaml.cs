@@ -68,13 +68,12 @@ namespace PhoneApp12
             if (mr == MessageBoxResult.OK)
             {
                 IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
-                String item1 = "";
-                this.NavigationContext.QueryString.TryGetValue("item", out item1);
+                String item = "";
+                this.NavigationContext.QueryString.TryGetValue("item", out item);
 
 
-                String path = item1;
                 // "item" holds the file name built from the date, for example "02_14_15.txt".
-                store.DeleteFile(path);
+                store.DeleteFile(item);
 
                 // Goes back to the date picker because the entry shown here no longer exists.
                 NavigationService.Navigate(new Uri("/MainPage.xaml?", UriKind.Relative));

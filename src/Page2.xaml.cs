@@ -20,10 +20,9 @@ namespace PhoneApp12
             String itemArg;
             NavigationContext.QueryString.TryGetValue("item", out itemArg);
                     IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
-                    String fileName = itemArg;
                     if (storage.FileExists(itemArg))
                     {
-                        using (IsolatedStorageFileStream fileStream = storage.OpenFile(fileName, FileMode.Open, FileAccess.Read))
+                        using (IsolatedStorageFileStream fileStream = storage.OpenFile(itemArg, FileMode.Open, FileAccess.Read))
                         {
                             using (var reader = new StreamReader(fileStream))
                             {
@@ -61,8 +60,7 @@ namespace PhoneApp12
             IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
             String itemArg;
             NavigationContext.QueryString.TryGetValue("item", out itemArg);
-            String fileName = (itemArg);
-            using (IsolatedStorageFileStream fileStream = storage.OpenFile(fileName, FileMode.Create, FileAccess.Write))
+            using (IsolatedStorageFileStream fileStream = storage.OpenFile(itemArg, FileMode.Create, FileAccess.Write))
             {
                 using (var writer = new StreamWriter(fileStream))
                 {
@@ -89,11 +87,7 @@ namespace PhoneApp12
                 MessageBoxResult res = MessageBox.Show("You have made changes to the entry. Save changes before viewing?", "Not Saved", MessageBoxButton.OKCancel);
                 if (res == MessageBoxResult.OK)
                 {
-                    IsolatedStorageFile ptorage = IsolatedStorageFile.GetUserStoreForApplication();
-                    String itemArg1;
-                    NavigationContext.QueryString.TryGetValue("item", out itemArg1);
-                    String fileName1 = (itemArg1);
-                    using (IsolatedStorageFileStream fileStream = ptorage.OpenFile(fileName1, FileMode.Create, FileAccess.Write))
+                    using (IsolatedStorageFileStream fileStream = storage.OpenFile(itemArg, FileMode.Create, FileAccess.Write))
                     {
                         using (var writer = new StreamWriter(fileStream))
                         {
@@ -119,8 +113,7 @@ namespace PhoneApp12
                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                 String itemArg;
                 NavigationContext.QueryString.TryGetValue("item", out itemArg);
-                String fileName = (itemArg);
-                storage.DeleteFile(fileName);
+                storage.DeleteFile(itemArg);
                 NavigationService.Navigate(new Uri("/MainPage.xaml?", UriKind.Relative));
             }
         }
@@ -143,8 +136,7 @@ namespace PhoneApp12
                     MessageBoxResult res = MessageBox.Show("You have made changes to the entry. Save changes before viewing?", "Not Saved", MessageBoxButton.OKCancel);
                     if (res == MessageBoxResult.OK)
                     {
-                        String fileName1 = (itemArg1);
-                        using (IsolatedStorageFileStream fileStream = storage.OpenFile(fileName1, FileMode.OpenOrCreate, FileAccess.ReadWrite))
+                        using (IsolatedStorageFileStream fileStream = storage.OpenFile(itemArg1, FileMode.OpenOrCreate, FileAccess.ReadWrite))
                         {
                             using (var writer = new StreamWriter(fileStream))
                             {
@@ -181,8 +173,7 @@ namespace PhoneApp12
                 MessageBoxResult res = MessageBox.Show("You have made changes to the entry. Save changes before viewing?", "Not Saved", MessageBoxButton.OKCancel);
                 if (res == MessageBoxResult.OK)
                 {
-                    String fileName = (itemArg1);
-                    using (IsolatedStorageFileStream fileStream = storage.OpenFile(fileName, FileMode.OpenOrCreate, FileAccess.Write))
+                    using (IsolatedStorageFileStream fileStream = storage.OpenFile(itemArg1, FileMode.OpenOrCreate, FileAccess.Write))
                     {
                         using (var writer = new StreamWriter(fileStream))
                         {

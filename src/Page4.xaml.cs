@@ -97,7 +97,7 @@ namespace PhoneApp12
        
             }
 
-            catch( System.NullReferenceException e1)
+            catch( System.NullReferenceException)
             {
                 // Reached when nothing in the list is selected.
                 MessageBox.Show("No File Selected!");
